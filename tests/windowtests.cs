@@ -80,9 +80,11 @@ namespace runweb.Tests {
         private static extern IntPtr XOpenDisplay(IntPtr name);
         [DllImport("libX11.so.6")]
         private static extern int XGetWindowAttributes(IntPtr display,IntPtr window,byte[] attributes);
+        private static IntPtr display;
         private static bool onscreen(apphost app) {
             byte[] attributes = new byte[256];
-            XGetWindowAttributes(XOpenDisplay(IntPtr.Zero),app.ui(() => app.form.Handle),attributes);
+            if(display == IntPtr.Zero) display = XOpenDisplay(IntPtr.Zero);
+            XGetWindowAttributes(display,app.ui(() => app.form.Handle),attributes);
             return BitConverter.ToInt32(attributes,92) == 2;//map_state: IsViewable
         }
 
@@ -92,7 +94,7 @@ namespace runweb.Tests {
             try {
                 Thread.Sleep(2000);
                 using(apphost app = new apphost()) {
-                    Assert.True(onscreen(app));
+                    Assert.True(apphost.waitfor(() => onscreen(app)),"window not on screen");
                     app.ui(() => { app.form.WindowState = FormWindowState.Minimized; });
                     Assert.True(apphost.waitfor(() => !app.ui(() => app.form.Visible) && !onscreen(app)),"window not hidden");
                     Menu.MenuItemCollection menu = app.ui(() => apphost.field<NotifyIcon>(app.form,"notifyIcon1").ContextMenu.MenuItems);
