@@ -188,7 +188,7 @@ namespace runweb {
             this.BeginInvoke(finish);
         }
         private void runurlback(int oj) {
-            if (startbo) {
+            if (button2.Enabled) {
                 int oi = runoi[oj];
                 string[] sa = runstr[oi];
                 string runurl0 = runurl[oj];
