@@ -292,7 +292,6 @@ namespace runweb {
                 str = fileList[i];
                 if (str.IndexOf("URL:") > -1) {
                     this.urlText.Text = str.Substring(4);
-                    webim.serverurl = this.urlText.Text;
                 }
                 if (str.IndexOf("IP:") > -1) {
                     this.serverIP = str.Substring(3);
@@ -304,6 +303,7 @@ namespace runweb {
                     this.serverport = Convert.ToInt32(str.Substring(5));
                 }
             }
+            webim.serverurl = this.urlText.Text;
         }
 
         #region 设置按钮
@@ -398,6 +398,8 @@ namespace runweb {
                         this.nowClient = myClientSocket;
                         this.Receivefrom = myClientSocket.RemoteEndPoint.ToString();
                         this.BeginInvoke(new serverDelegate(Receiveback));
+                    } else {
+                        throw new SocketException();//对方已关闭连接
                     }
                 } catch(Exception) {
                     try {

@@ -59,8 +59,7 @@ namespace runweb
         //完整url获取
         public static string geturl(string act)
         {
-            // serverurl must be set before any call; with the empty default the result is a
-            // relative query string that WebRequest.Create cannot use.
+            // serverurl is the window's 运行地址, set by mainForm.initset().
             string runurl = serverurl + "?m=api&d=webim&a=" + act + "&ajaxbool=true";
             return runurl;
         }
