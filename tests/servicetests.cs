@@ -176,8 +176,7 @@ namespace runweb.Tests {
             TcpListener taken = new TcpListener(IPAddress.Loopback,0);
             taken.Start();
             try {
-                using(oastub oa = new oastub())
-                using(apphost app = new apphost(oa.config(((IPEndPoint)taken.LocalEndpoint).Port))) {
+                using(apphost app = new apphost("PORT:" + ((IPEndPoint)taken.LocalEndpoint).Port)) {
                     app.click("websocket");
                     Assert.True(app.waitmsg("启用失败："));
                 }
