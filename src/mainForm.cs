@@ -109,12 +109,14 @@ namespace runweb {
             int len = runstr.Count;
             for (var i = startoi; i < startoi + maxrun && i < len; i++) {
                 string[] sa = runstr[i];
-                if (sa[0] == now) {
-                    runurlshow(i, getoi(oj));
+                if (string.CompareOrdinal(sa[0], now) <= 0 && "待运行".Equals(dataGridView1.Rows[i].Cells["status"].Value)) {//时间已到(跳过的秒也算)且还没运行
+                    int toi = getoi(oj);
+                    if (toi < 0) break;//线程都在运行中,下一秒再运行
+                    runurlshow(i, toi);
                     oj++;
                 }
             }
-            startoi += oj;
+            while (startoi < len && !"待运行".Equals(dataGridView1.Rows[startoi].Cells["status"].Value)) startoi++;
             if (startoi >= len) {
                 startbo = false;
                 addmsg("已全部运行完成");
@@ -125,7 +127,7 @@ namespace runweb {
             int toi = oj;
             if (oi>-1) {
                 oj = oj + 1;
-                toi = oj >= maxrun ? 0 : getoi(oj);
+                toi = oj >= maxrun ? -1 : getoi(oj);
             }
             return toi;
         }

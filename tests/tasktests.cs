@@ -38,6 +38,18 @@ namespace runweb.Tests {
         }
 
         [Fact]
+        public void a_task_whose_second_the_clock_skipped_still_runs() {
+            using(oastub oa = new oastub(oastub.task(3,"任务一","flow,daily","1")))
+            using(apphost app = new apphost(oa.config())) {
+                app.click("button1");
+                Assert.True(app.waitmsg("今日还有1条"));
+                app.form.BeginInvoke(new Action(() => System.Threading.Thread.Sleep(5000)));//no clock tick in the task's second
+                Assert.True(apphost.waitfor(() => cell(app,0,"status") == "运行成功"),"task: " + cell(app,0,"status"));
+                Assert.True(app.waitmsg("已全部运行完成"));
+            }
+        }
+
+        [Fact]
         public void refresh_reads_the_list_again() {
             using(oastub oa = new oastub(oastub.task(600,"任务一","flow,daily","1")))
             using(apphost app = new apphost(oa.config())) {
