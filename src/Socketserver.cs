@@ -10,11 +10,6 @@ namespace runweb
     {
         static Socket serverSocket;
         public string socketstring;
-        /// <summary>
-        /// All client threads share this one static buffer, so two connections receiving at once
-        /// can overwrite each other's bytes before they are decoded.
-        /// </summary>
-        static byte[] result = new byte[1024];
         static int myProt = 8885;   //端口  
         /// <summary>
         /// Set only after the listener thread starts, so closea does nothing when links failed or
@@ -61,7 +56,16 @@ namespace runweb
             while (true)
             {
                 Socket clientSocket = serverSocket.Accept();
-                clientSocket.Send(Encoding.ASCII.GetBytes("Server Say Hello"));
+                try
+                {
+                    clientSocket.Send(Encoding.ASCII.GetBytes("Server Say Hello"));
+                }
+                catch (Exception ex)//连上就已断开
+                {
+                    Console.WriteLine(ex.Message);
+                    clientSocket.Close();
+                    continue;
+                }
                 Thread receiveThread = new Thread(ReceiveMessage);
                 receiveThread.Start(clientSocket);
             }
@@ -74,6 +78,7 @@ namespace runweb
         private static void ReceiveMessage(object clientSocket)
         {
             Socket myClientSocket = (Socket)clientSocket;
+            byte[] result = new byte[1024];//每个连接自己的接收缓冲区
             // Echoes each chunk back as received; a zero-byte receive means the peer closed, so
             // the socket is closed without Shutdown.
             while (true)
@@ -87,16 +92,18 @@ namespace runweb
                         myClientSocket.Close();
                         break;
                     }
-                    // A multi-byte UTF-8 character split across two receives decodes as
-                    // replacement characters in both halves.
                     string strs = Encoding.UTF8.GetString(result, 0, receiveNumber);
                     Console.WriteLine("客户端{0}说明：{1}", myClientSocket.RemoteEndPoint.ToString(), strs);
-                    myClientSocket.Send(Encoding.UTF8.GetBytes(strs));
+                    myClientSocket.Send(result, receiveNumber, SocketFlags.None);//原样回送收到的字节,跨两次接收的多字节字符不会变样
                 }
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
-                    myClientSocket.Shutdown(SocketShutdown.Both);
+                    try
+                    {
+                        myClientSocket.Shutdown(SocketShutdown.Both);
+                    }
+                    catch (Exception) { }//连接被重置时Shutdown也会出错
                     myClientSocket.Close();
                     break;
                 }
@@ -133,8 +140,8 @@ namespace runweb
                 Console.WriteLine("Waiting for a connection...");  
                 //开始通过clientsocket异步读取数据  
                 socketForClient.BeginReceive(soc.buffer, 0, StateObject.BufferSize, SocketFlags.None, new AsyncCallback(ReceiveCallback), soc);  
-                // Blocks until ReceiveCallback has finished EndReceive, so only one handshake read
-                // is in flight at a time.
+                // Blocks until ReceiveCallback has finished, so only one handshake read is in flight
+                // at a time.
                 allDone.WaitOne();              //waitone:阻止当前线程，直到当前waitOne收到信号 。 关键点，立刻进入阻塞状态
             }  
         }
@@ -155,9 +162,6 @@ namespace runweb
 				Console.WriteLine("接收自：" + soc.workSocket.RemoteEndPoint.ToString()); 
 				 
 				int read = handler.EndReceive(ar); 
-				// Signalled right after EndReceive and before parsing, so the accept loop resumes
-				// even if the rest of the callback throws.
-				allDone.Set(); 
 				 
 				if (read > 0) 
 				{ 
@@ -193,7 +197,7 @@ namespace runweb
 					+ "Upgrade: websocket" + Environment.NewLine
 					+ "Connection: Upgrade" + Environment.NewLine
 					+ "Sec-WebSocket-Accept: " + KEY + Environment.NewLine
-					+ "Sec-WebSocket-Protocol: chat" + Environment.NewLine
+					+ (System.Text.RegularExpressions.Regex.IsMatch(strContent, "Sec\\-WebSocket\\-Protocol:[^\\r\\n]*\\bchat\\b") ? "Sec-WebSocket-Protocol: chat" + Environment.NewLine : "")//只在客户端请求了chat子协议时回复
 					+ Environment.NewLine);
  
 				Console.WriteLine("服务器端欲发送信息：\r\n" + resposeContent.ToString());
@@ -207,6 +211,12 @@ namespace runweb
 			{ 
 				Console.WriteLine(ex.ToString()); 
 			} 
+			finally
+			{
+				// Signalled on every path, also when the peer reset before EndReceive, so the
+				// accept loop always resumes.
+				allDone.Set();
+			}
 		} 
 		 
 		/// <summary> 
@@ -215,14 +225,21 @@ namespace runweb
 		/// <param name="ar">数据异步发送</param> 
 		private static void SendCallback(IAsyncResult ar) 
 		{ 
-			StateObject soc = (StateObject)ar.AsyncState; 
-			Socket handler = soc.workSocket; 
-			// Only the handshake response is sent; no further receive is posted on this socket
-			// afterwards.
-			handler.EndSend(ar); 
+			try
+			{
+				StateObject soc = (StateObject)ar.AsyncState; 
+				Socket handler = soc.workSocket; 
+				// Only the handshake response is sent; no further receive is posted on this socket
+				// afterwards.
+				handler.EndSend(ar); 
 			
-			Console.WriteLine("发送至：" + soc.workSocket.RemoteEndPoint.ToString() + " 结束。");
-			Console.WriteLine("本应该握手成功的？！");
+				Console.WriteLine("发送至：" + soc.workSocket.RemoteEndPoint.ToString() + " 结束。");
+				Console.WriteLine("本应该握手成功的？！");
+			}
+			catch (Exception ex)//发送时对方已断开
+			{
+				Console.WriteLine(ex.ToString());
+			}
 		} 
     }
 }

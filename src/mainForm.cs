@@ -384,32 +384,38 @@ namespace runweb {
         private void ListenClientConnect() {
             while(true) {
                 Socket clientSocket = serverSocket.Accept();
-                Receivefrom = clientSocket.RemoteEndPoint.ToString();
-                receiveThread = new Thread(ReceiveMessage);
-                receiveThread.Start(clientSocket);
-                this.BeginInvoke(new serverDelegate(ClientLinks));
+                string from;
+                try {
+                    from = clientSocket.RemoteEndPoint.ToString();
+                } catch(Exception) {//连上就已断开
+                    clientSocket.Close();
+                    continue;
+                }
+                receiveThread = new Thread(() => ReceiveMessage(clientSocket,from));
+                receiveThread.Start();
+                this.BeginInvoke(new serverDelegate(() => { this.Receivefrom = from; ClientLinks(); }));
             }
         }
-        private void ReceiveMessage(object clientSocket) {
+        private void ReceiveMessage(object clientSocket,string from) {//from:连接时取的客户端地址,连接被重置后就取不到了
             Socket myClientSocket = (Socket)clientSocket;
+            byte[] result = new byte[1024 * 1024];//每个连接自己的接收缓冲区
             while(true) {
                 try {
                     int n = myClientSocket.Receive(result);
                     if(n > 0) {
-                        this.socketstring = System.Text.Encoding.UTF8.GetString(result,0,n);
-                        this.nowClient = myClientSocket;
-                        this.Receivefrom = myClientSocket.RemoteEndPoint.ToString();
-                        this.BeginInvoke(new serverDelegate(Receiveback));
+                        string str = System.Text.Encoding.UTF8.GetString(result,0,n);
+                        //在界面线程上才设置当前连接,多个连接同时收到也不会互相覆盖
+                        this.BeginInvoke(new serverDelegate(() => { this.socketstring = str; this.nowClient = myClientSocket; this.Receivefrom = from; Receiveback(); }));
                     } else {
                         throw new SocketException();//对方已关闭连接
                     }
                 } catch(Exception) {
                     try {
-                        this.Receivefrom = myClientSocket.RemoteEndPoint.ToString();
-                        nowClient = myClientSocket;
-                        myClientSocket.Shutdown(SocketShutdown.Both);
+                        try {
+                            myClientSocket.Shutdown(SocketShutdown.Both);
+                        } catch(Exception) { }//连接被重置时Shutdown也会出错
                         myClientSocket.Close();
-                        this.BeginInvoke(new serverDelegate(Clientduankai));
+                        this.BeginInvoke(new serverDelegate(() => { this.Receivefrom = from; this.nowClient = myClientSocket; Clientduankai(); }));
                     } catch(Exception) { }
                     break;
                 }
@@ -463,7 +469,7 @@ namespace runweb {
                     string[] idsa = idstr.Split(new string[] { "$$$" },StringSplitOptions.None);
                     string[] conta = contstr.Split(new string[] { "$$$" },StringSplitOptions.None);
 
-                    for(int j = 0;j < idsa.Length;j++) {
+                    for(int j = 0;j < idsa.Length && j < conta.Length && j < uida.Length;j++) {
                         idstr = idsa[j];
                         contstr = conta[j];
                         uidstr = uida[j];
@@ -649,7 +655,6 @@ namespace runweb {
             AdminidArray.Clear();
         }
         #endregion
-        private static byte[] result = new byte[1024 * 1024];
         private delegate void myinvaok();
         private delegate void serverDelegate();
         #endregion

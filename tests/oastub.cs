@@ -28,7 +28,7 @@ namespace runweb.Tests {
             process = Process.Start(info);
             process.OutputDataReceived += (s,e) => { if(e.Data != null) lock(lines) lines.Add(e.Data); };
             process.BeginOutputReadLine();
-            Assert.True(apphost.waitfor(() => has("oaserver on")),"oaserver did not start");
+            Assert.True(apphost.waitfor(() => has("oaserver on"),30000),"oaserver did not start");
         }
 
         public static int freeport() {

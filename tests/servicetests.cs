@@ -35,6 +35,11 @@ namespace runweb.Tests {
         public bool waitclosed() {
             return apphost.waitfor(() => { read(50); return closed; });
         }
+        // the connection is reset (RST), not closed
+        public void reset() {
+            socket.LingerState = new LingerOption(true,0);
+            socket.Close();
+        }
         public void Dispose() {
             socket.Close();
         }
@@ -64,6 +69,14 @@ namespace runweb.Tests {
                 Assert.DoesNotContain("online",b.got);
                 Assert.Equal("在线：2人",app.text("onlinetext"));
                 Assert.True(apphost.waitfor(() => oa.has("online 7 1") && oa.has("online 8 1")));
+
+                app.form.BeginInvoke(new Action(() => Thread.Sleep(500)));//two log on while the window is busy
+                using(client c = new client(port,"connect@@@9@@@id9@@@n"))
+                using(client d = new client(port,"connect@@@10@@@id10@@@n")) {
+                    Assert.True(c.waitfor("@@@id9"),c.got);
+                    Assert.True(d.waitfor("@@@id10"),d.got);
+                    Assert.DoesNotContain("id10",c.got);
+                }
             }
         }
 
@@ -120,6 +133,10 @@ namespace runweb.Tests {
                     Assert.DoesNotContain("@@@y",b.got);
                     Assert.True(p.waitclosed());
                 }
+                using(client p = new client(port,"phpsend@@@1@@@8$$$9@@@z")) {//more id groups than contents
+                    Assert.True(b.waitfor("receive@@@1@@@z"));
+                    Assert.True(p.waitclosed());
+                }
             }
         }
 
@@ -154,6 +171,14 @@ namespace runweb.Tests {
                 Assert.True(app.waitmsg("已断开"));
                 Assert.Equal("在线：1人",app.text("onlinetext"));
                 Assert.True(apphost.waitfor(() => oa.has("online 8 0")));
+
+                client c = logon(port,"9","n","2");
+                c.reset();
+                Assert.True(a.waitfor("receive@@@9@@@offline"));
+                Assert.Equal("在线：1人",app.text("onlinetext"));
+
+                for(int i = 0;i < 20;i++) new client(port).reset();//connects and drops at once
+                using(client d = logon(port,"10","n","3")) { }
             }
         }
 
@@ -194,6 +219,10 @@ namespace runweb.Tests {
                 c.send("你好");
                 Assert.True(c.waitfor("Server Say Hello你好"));
             }
+            for(int i = 0;i < 20;i++) new client(8885).reset();//connects and drops before the greeting
+            using(client c = new client(8885,"再见")) {
+                Assert.True(c.waitfor("Server Say Hello再见"));
+            }
             server.closea();
             Assert.Throws<SocketException>(() => new client(8885));
         }
@@ -205,11 +234,16 @@ namespace runweb.Tests {
             t.Start();
             client c = null;
             Assert.True(apphost.waitfor(() => { try { c = new client(2000); return true; } catch(SocketException) { return false; } }));
-            using(c) {
-                c.send("GET /chat HTTP/1.1\r\nHost: 127.0.0.1:2000\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n"
-                    + "Sec-WebSocket-Key: dGhlIHNhbXBsZSBub25jZQ==\r\nSec-WebSocket-Version: 13\r\n\r\n");
+            c.reset();//a client that drops before it sends
+            string request = "GET /chat HTTP/1.1\r\nHost: 127.0.0.1:2000\r\nUpgrade: websocket\r\nConnection: Upgrade\r\n"
+                + "Sec-WebSocket-Key: dGhlIHNhbXBsZSBub25jZQ==\r\nSec-WebSocket-Version: 13\r\n";
+            using(c = new client(2000,request + "\r\n")) {
                 Assert.True(c.waitfor("Sec-WebSocket-Accept: s3pPLMBiTxaQ9kYGzzhZRbK+xOo="),c.got);
                 Assert.StartsWith("HTTP/1.1 101 Switching Protocols",c.got);
+                Assert.DoesNotContain("Sec-WebSocket-Protocol",c.got);
+            }
+            using(c = new client(2000,request + "Sec-WebSocket-Protocol: chat\r\n\r\n")) {
+                Assert.True(c.waitfor("Sec-WebSocket-Protocol: chat"),c.got);
             }
         }
     }
