@@ -26,12 +26,11 @@ namespace runweb
                 //创建一个get请求
                 WebRequest re = WebRequest.Create(strUrl + "&rand=" + RandKey);
                 re.Timeout = 999999;//超时
-                WebResponse rs = re.GetResponse(); //请求回应获取
-                StreamReader reader = new StreamReader(rs.GetResponseStream(), System.Text.Encoding.UTF8); //读入回应流
-                tempresult = reader.ReadToEnd();  //请求全部输出
-                reader.Close();//关闭文件读入流
-                reader.Dispose();//销毁
-                rs.Close();//关闭请求回应流
+                using (WebResponse rs = re.GetResponse()) //请求回应获取,出错时也关闭
+                using (StreamReader reader = new StreamReader(rs.GetResponseStream(), System.Text.Encoding.UTF8)) //读入回应流
+                {
+                    tempresult = reader.ReadToEnd();  //请求全部输出
+                }
             }
             catch (Exception msg)
             {
@@ -82,9 +81,10 @@ namespace runweb
                 {
                     // Encoding.Default is the system ANSI code page, so files written on another
                     // locale may decode differently.
-                    StreamReader readers = new StreamReader(path, Encoding.Default);
-                    while ((line = readers.ReadLine()) != null) listall.Add(line);
-                    readers.Close();
+                    using (StreamReader readers = new StreamReader(path, Encoding.Default))
+                    {
+                        while ((line = readers.ReadLine()) != null) listall.Add(line);
+                    }
                 }
             }
             catch (Exception)
@@ -98,12 +98,12 @@ namespace runweb
         public static void wirtefile(string path, string str)//写入Txt的内容
         {
             // FileMode.Create truncates an existing file; exceptions here propagate to the caller.
-            FileStream fs = new FileStream(path, FileMode.Create);
-            StreamWriter mW = new StreamWriter(fs);
-            mW.Write(str);
-            mW.Flush();
-            mW.Close();
-            fs.Close();
+            using (FileStream fs = new FileStream(path, FileMode.Create))
+            using (StreamWriter mW = new StreamWriter(fs))
+            {
+                mW.Write(str);
+                mW.Flush();
+            }
         }
     }
 }
