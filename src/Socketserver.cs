@@ -10,12 +10,12 @@ namespace runweb
     {
         static Socket serverSocket;
         public string socketstring;
-        static int myProt = 8885;   //端口  
+        static int myPort = 8885;   //端口  
         /// <summary>
-        /// Set only after the listener thread starts, so closea does nothing when links failed or
+        /// Set only after the listener thread starts, so close does nothing when links failed or
         /// was never called.
         /// </summary>
-        static bool boolsss = false;
+        static bool islisten = false;
         Thread myThread;
         public void links()
         {
@@ -23,12 +23,12 @@ namespace runweb
             {
                 IPAddress ip = IPAddress.Parse("127.0.0.1");
                 serverSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                serverSocket.Bind(new IPEndPoint(ip, myProt));  //绑定IP地址：端口  
+                serverSocket.Bind(new IPEndPoint(ip, myPort));  //绑定IP地址：端口  
                 serverSocket.Listen(15);    //设定最多15个排队连接请求  
                 socketstring = "启用通信服务：" + serverSocket.LocalEndPoint.ToString();
                 myThread = new Thread(ListenClientConnect);
                 myThread.Start();
-                boolsss = true;
+                islisten = true;
             }
             catch (Exception e)
             {
@@ -36,14 +36,14 @@ namespace runweb
             }
          
         }
-        public void closea()
+        public void close()
         {
-            if (!boolsss) return;
+            if (!islisten) return;
             // The thread is aborted before the socket closes; the accept loop has no exit
             // condition of its own.
             myThread.Abort();
             serverSocket.Close();
-            boolsss = false;
+            islisten = false;
         }
 
         /// <summary>  
@@ -190,20 +190,20 @@ namespace runweb
      
 				//创建HTTP响应报文	
 				//回复完毕时必须添加\r\n指代最后的空行。
-				StringBuilder resposeContent = new StringBuilder();
+				StringBuilder responseContent = new StringBuilder();
 				// Environment.NewLine is CRLF on Windows, which the HTTP header lines need; the
 				// final blank line ends the headers.
-				resposeContent.Append("HTTP/1.1 101 Switching Protocols" + Environment.NewLine
+				responseContent.Append("HTTP/1.1 101 Switching Protocols" + Environment.NewLine
 					+ "Upgrade: websocket" + Environment.NewLine
 					+ "Connection: Upgrade" + Environment.NewLine
 					+ "Sec-WebSocket-Accept: " + KEY + Environment.NewLine
 					+ (System.Text.RegularExpressions.Regex.IsMatch(strContent, "Sec\\-WebSocket\\-Protocol:[^\\r\\n]*\\bchat\\b") ? "Sec-WebSocket-Protocol: chat" + Environment.NewLine : "")//只在客户端请求了chat子协议时回复
 					+ Environment.NewLine);
  
-				Console.WriteLine("服务器端欲发送信息：\r\n" + resposeContent.ToString());
+				Console.WriteLine("服务器端欲发送信息：\r\n" + responseContent.ToString());
 				 
 				//通过套接字发送信息给客户端程序 
-				byte[] sendToClient = System.Text.Encoding.UTF8.GetBytes(resposeContent.ToString()); 
+				byte[] sendToClient = System.Text.Encoding.UTF8.GetBytes(responseContent.ToString()); 
 				soc.workSocket.BeginSend(sendToClient, 0, sendToClient.Length,SocketFlags.None, new AsyncCallback(SendCallback), soc); 
 				} 
 			} 

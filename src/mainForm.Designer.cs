@@ -55,7 +55,7 @@ namespace runweb
             this.onlinetext = new System.Windows.Forms.Label();
             this.banquan = new System.Windows.Forms.Label();
             this.shengbtn = new System.Windows.Forms.Button();
-            this.versionvq = new System.Windows.Forms.Label();
+            this.versiontext = new System.Windows.Forms.Label();
             this.linkLabel1 = new System.Windows.Forms.LinkLabel();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
             this.SuspendLayout();
@@ -259,15 +259,15 @@ namespace runweb
             this.shengbtn.UseVisualStyleBackColor = true;
             this.shengbtn.Click += new System.EventHandler(this.shengbtn_Click);
             // 
-            // versionvq
+            // versiontext
             // 
-            this.versionvq.AutoSize = true;
-            this.versionvq.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
-            this.versionvq.Location = new System.Drawing.Point(4, 345);
-            this.versionvq.Name = "versionvq";
-            this.versionvq.Size = new System.Drawing.Size(107, 12);
-            this.versionvq.TabIndex = 16;
-            this.versionvq.Text = "@ROCKOA 版权所有 ";
+            this.versiontext.AutoSize = true;
+            this.versiontext.ForeColor = System.Drawing.SystemColors.ControlDarkDark;
+            this.versiontext.Location = new System.Drawing.Point(4, 345);
+            this.versiontext.Name = "versiontext";
+            this.versiontext.Size = new System.Drawing.Size(107, 12);
+            this.versiontext.TabIndex = 16;
+            this.versiontext.Text = "@ROCKOA 版权所有 ";
             // 
             // linkLabel1
             // 
@@ -286,7 +286,7 @@ namespace runweb
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(784, 361);
             this.Controls.Add(this.linkLabel1);
-            this.Controls.Add(this.versionvq);
+            this.Controls.Add(this.versiontext);
             this.Controls.Add(this.shengbtn);
             this.Controls.Add(this.banquan);
             this.Controls.Add(this.onlinetext);
@@ -339,7 +339,7 @@ namespace runweb
         private System.Windows.Forms.Label onlinetext;
         private System.Windows.Forms.Label banquan;
         private System.Windows.Forms.Button shengbtn;
-        private System.Windows.Forms.Label versionvq;
+        private System.Windows.Forms.Label versiontext;
         private System.Windows.Forms.LinkLabel linkLabel1;
     }
 }

@@ -39,7 +39,7 @@ namespace runweb {
             initset();
             addMenu();//右键菜单
             banquan.ForeColor = Color.Red;
-            versionvq.Text = "Copyright @ ROCKOA 版权所有 www.oa-vendor.example 版本V" + System.Windows.Forms.Application.ProductVersion.ToString();
+            versiontext.Text = "Copyright @ ROCKOA 版权所有 www.oa-vendor.example 版本V" + System.Windows.Forms.Application.ProductVersion.ToString();
             getbanquan();
         }
         private void addMenu() {
@@ -100,7 +100,7 @@ namespace runweb {
                 startbo = false;
                 addmsg("启动中...");
                 button1.Enabled = false;
-                Thread t = new Thread(new ThreadStart(ruenteowef));
+                Thread t = new Thread(new ThreadStart(readlist));
                 t.Start();
             }
         }
@@ -177,16 +177,16 @@ namespace runweb {
         private void runurlback9() { runurlback(9); }
         private void runurlgoto(int oj) {
             runurl[oj] = geturlstr(runurl[oj]);
-            myinvaok finish = new myinvaok(runurlback0);
-            if (oj == 1) finish = new myinvaok(runurlback1);
-            if (oj == 2) finish = new myinvaok(runurlback2);
-            if (oj == 3) finish = new myinvaok(runurlback3);
-            if (oj == 4) finish = new myinvaok(runurlback4);
-            if (oj == 5) finish = new myinvaok(runurlback5);
-            if (oj == 6) finish = new myinvaok(runurlback6);
-            if (oj == 7) finish = new myinvaok(runurlback7);
-            if (oj == 8) finish = new myinvaok(runurlback8);
-            if (oj == 9) finish = new myinvaok(runurlback9);
+            myinvoke finish = new myinvoke(runurlback0);
+            if (oj == 1) finish = new myinvoke(runurlback1);
+            if (oj == 2) finish = new myinvoke(runurlback2);
+            if (oj == 3) finish = new myinvoke(runurlback3);
+            if (oj == 4) finish = new myinvoke(runurlback4);
+            if (oj == 5) finish = new myinvoke(runurlback5);
+            if (oj == 6) finish = new myinvoke(runurlback6);
+            if (oj == 7) finish = new myinvoke(runurlback7);
+            if (oj == 8) finish = new myinvoke(runurlback8);
+            if (oj == 9) finish = new myinvoke(runurlback9);
             this.BeginInvoke(finish);
         }
         private void runurlback(int oj) {
@@ -228,10 +228,10 @@ namespace runweb {
             addmsg("启动失败,检查地址是否正确");
             button1.Enabled = true;
         }
-        private void ruenteowef() {
+        private void readlist() {
             string strUrl = geturlstr(urlText.Text + "?a=base&m=taskrun&ajaxbool=true");
             runstr = new List<string[]>();
-            myinvaok finish;
+            myinvoke finish;
             int istrue = 0;
 
             if (strUrl != "") {
@@ -248,7 +248,7 @@ namespace runweb {
             }
 
 
-            finish = istrue == 0 ? new myinvaok(readcallerr) : new myinvaok(readcall);
+            finish = istrue == 0 ? new myinvoke(readcallerr) : new myinvoke(readcall);
             this.BeginInvoke(finish);
         }
 
@@ -274,7 +274,7 @@ namespace runweb {
             startbo = false;
             addmsg("刷新列表中...");
             button2.Enabled = false;
-            Thread t = new Thread(new ThreadStart(ruenteowef));
+            Thread t = new Thread(new ThreadStart(readlist));
             t.Start();
         }
         private void button2_Click(object sender,EventArgs e) {
@@ -330,7 +330,7 @@ namespace runweb {
         }
         #endregion
 
-        private static bool boolsss = false;
+        private static bool islisten = false;
         #region 通信
         private static Socket serverSocket;
         public string socketstring;
@@ -361,7 +361,7 @@ namespace runweb {
         #endregion
         #region 连接
         public void linksserver() {
-            if (boolsss) {
+            if (islisten) {
                 return;
             }
             try {
@@ -373,9 +373,9 @@ namespace runweb {
                 myThread = new Thread(ListenClientConnect);
                 myThread.Name = "通信服务";
                 myThread.Start();
-                boolsss = true;
+                islisten = true;
             } catch(Exception e) {
-                boolsss = false;
+                islisten = false;
                 this.socketstring = "启用失败：" + e.Message.ToString();
             }
         }
@@ -586,7 +586,7 @@ namespace runweb {
         #region 连接发送
         public bool connectsend(Socket clientobj,string msg) {
             bool isduan = false;
-            if(!boolsss) return false;
+            if(!islisten) return false;
             try {
                 string messsage = msg;
                 clientobj.Send(System.Text.Encoding.UTF8.GetBytes(messsage));
@@ -629,7 +629,7 @@ namespace runweb {
         #endregion
         #region 关闭
         public void closeserver() {
-            if(!boolsss) return;
+            if(!islisten) return;
             if(myThread != null) {
                 myThread.Abort();
                 myThread = null;
@@ -641,7 +641,7 @@ namespace runweb {
             closeclient();
             totalonline();
             serverSocket.Close();
-            boolsss = false;
+            islisten = false;
         }
         private void closeclient() {
             int oj = SocketArray.Count;
@@ -655,7 +655,7 @@ namespace runweb {
             AdminidArray.Clear();
         }
         #endregion
-        private delegate void myinvaok();
+        private delegate void myinvoke();
         private delegate void serverDelegate();
         #endregion
 

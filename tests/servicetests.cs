@@ -223,7 +223,7 @@ namespace runweb.Tests {
             using(client c = new client(8885,"再见")) {
                 Assert.True(c.waitfor("Server Say Hello再见"));
             }
-            server.closea();
+            server.close();
             Assert.Throws<SocketException>(() => new client(8885));
         }
 

@@ -17,7 +17,7 @@ namespace runweb.Tests {
                 Assert.True(apphost.waitfor(() => app.text("label1") != first,3000),"clock does not tick");
                 Assert.Equal("免费版(限30用户)",app.text("banquan"));
                 Assert.Equal(Color.Red,app.ui(() => apphost.field<Label>(app.form,"banquan").ForeColor));
-                Assert.EndsWith("版本V1.1",app.text("versionvq"));
+                Assert.EndsWith("版本V1.1",app.text("versiontext"));
                 Assert.Equal(app.text("urlText"),webim.serverurl);//no settings file: the OA calls go to the address shown
             }
         }
