@@ -32,7 +32,7 @@ namespace runweb
             }
             catch (Exception e)
             {
-                socketstring = "启用失败：" + e.Message.ToString();
+                socketstring = "启用失败：" + e.Message;
             }
          
         }

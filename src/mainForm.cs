@@ -39,7 +39,7 @@ namespace runweb {
             initset();
             addMenu();//右键菜单
             banquan.ForeColor = Color.Red;
-            versiontext.Text = "Copyright @ ROCKOA 版权所有 www.oa-vendor.example 版本V" + System.Windows.Forms.Application.ProductVersion.ToString();
+            versiontext.Text = "Copyright @ ROCKOA 版权所有 www.oa-vendor.example 版本V" + System.Windows.Forms.Application.ProductVersion;
             getbanquan();
         }
         private void addMenu() {
@@ -134,7 +134,6 @@ namespace runweb {
         private void runurlshow(int oi,int oj) {
             string[] r = runstr[oi];
             addmsg("运行[" + (oi + 1) + "." + r[1] + "]线程" + (oj + 1) + "中...");
-            DataGridViewRowCollection msr = dataGridView1.Rows;
             dataGridView1.Rows[oi].Cells["status"].Value = "运行中...";//"status"为列名
             dataGridView1.Rows[oi].Cells["status"].Style.ForeColor = Color.Orange;
 
@@ -216,8 +215,7 @@ namespace runweb {
             dataGridView1.Rows.Clear();
             for (var i = 0; i < len; i++) {
                 string[] sa = runstr[i];
-                DataGridViewRowCollection msr = dataGridView1.Rows;
-                msr.Add((i + 1) + "",sa[0],sa[1],sa[2],"待运行");
+                dataGridView1.Rows.Add((i + 1) + "",sa[0],sa[1],sa[2],"待运行");
             }
             if (len > 0) startbo = true;
             runci = 0;
@@ -376,7 +374,7 @@ namespace runweb {
                 islisten = true;
             } catch(Exception e) {
                 islisten = false;
-                this.socketstring = "启用失败：" + e.Message.ToString();
+                this.socketstring = "启用失败：" + e.Message;
             }
         }
         #endregion
@@ -588,8 +586,7 @@ namespace runweb {
             bool isduan = false;
             if(!islisten) return false;
             try {
-                string messsage = msg;
-                clientobj.Send(System.Text.Encoding.UTF8.GetBytes(messsage));
+                clientobj.Send(System.Text.Encoding.UTF8.GetBytes(msg));
             } catch(Exception) {
                 isduan = true;
             }

@@ -36,7 +36,7 @@ namespace runweb
             {
                 // Failures are returned as text starting with "error:" rather than thrown, so
                 // callers must check the prefix.
-                tempresult = "error:" + msg.Message.ToString();
+                tempresult = "error:" + msg.Message;
             }
             Console.WriteLine(strUrl + "：" + tempresult);
             return tempresult;
@@ -67,7 +67,7 @@ namespace runweb
         private static void runonoffline(object runurl)
         {
             //请求数据
-            string temp = geturlstr(runurl.ToString());
+            geturlstr(runurl.ToString());
         }
         //从txt文件读取内容
         public static List<string> getfile(string path)
